@@ -64,7 +64,7 @@ namespace IPFS
                 new MenuItem (){ title = "Account Status", url = getBasePath() + "mobile/private/AccountList.aspx?native=true&appVersion=" + version, nav=AccountList},
                 new MenuItem (){ title = "View Quotes", url = getBasePath() + "private/quoting/existingquotelist.aspx?native=true&appVersion=" + version, nav=Quoting},
                 new MenuItem (){ title = "Message Center", url = getBasePath() + "mobile/private/Message.aspx?native=true&appVersion=" + version, nav=3},
-                new MenuItem (){ title = "Alert Notification Settings", url = getBasePath() + "mobile/private/Alerts.aspx?native=true&appVersion=1", nav=4}
+                new MenuItem (){ title = "Alert Notification Settings", url = getBasePath() + "mobile/private/Alerts.aspx?native=true&appVersion=" + version, nav=4}
             };
 
             // Without quoting, only the Quoting item is left out; the remaining items keep their
