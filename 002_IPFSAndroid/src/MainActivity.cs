@@ -14,7 +14,7 @@ using Gcm.Client;
 using System;
 
 namespace IPFS.Android {
-	[Activity(Label = "IPFS Connect", 
+	[Activity(Label = "IPFS Connect", MainLauncher = true,
 	         Theme = "@android:style/Theme.Black.NoTitleBar",
 	         LaunchMode = global::Android.Content.PM.LaunchMode.SingleTask)]
 	[IntentFilter(new [] {"android.intent.action.VIEW"},
