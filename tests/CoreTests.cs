@@ -9,7 +9,7 @@ using Xunit;
 public class CoreTests
 {
     // Records what shouldStartLoad asks of the browser host.
-    class Host : IWebView
+    internal class Host : IWebView
     {
         public List<string> Calls = new List<string>();
         public Action Ok;
