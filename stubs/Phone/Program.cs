@@ -34,7 +34,7 @@ for (string line; (line = Console.ReadLine()) != null;) {
     try {
         action();
     } catch (Exception e) when (e is InvalidOperationException or NullReferenceException) {
-        Console.WriteLine("nothing to do that on: " + e.Message);
+        Console.WriteLine("not possible now: " + e.Message);
     }
     Screen();
 }
