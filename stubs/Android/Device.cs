@@ -118,15 +118,17 @@ namespace Android
             return kind == null ? resource : resource.GetNestedType(kind);
         }
 
-        public static string IdName(int id) => Resource("Id").GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name;
+        public static string IdName(int id) => Name("Id", id);
+        static string Name(string kind, int id) => Resource(kind).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name;
+        static int Id(string kind, string name) => (int)Resource(kind).GetField(name).GetValue(null);
         static string File(params string[] path) => Path.Combine(new[] { AppContext.BaseDirectory }.Concat(path).ToArray());
         internal static XElement Manifest => XElement.Load(File("Properties", "AndroidManifest.xml"));
 
         internal static string String(int id) => XElement.Load(File("Resources", "values", "Strings.xml")).Elements("string")
-            .First(e => (string)e.Attribute("name") == Resource("String").GetFields().First(f => (int)f.GetValue(null) == id).Name).Value;
+            .First(e => (string)e.Attribute("name") == Name("String", id)).Value;
 
         internal static View Inflate(Context context, int layout) =>
-            Inflate(context, XElement.Load(File("Resources", "layout", Resource("Layout").GetFields().First(f => (int)f.GetValue(null) == layout).Name + ".axml")));
+            Inflate(context, XElement.Load(File("Resources", "layout", Name("Layout", layout) + ".axml")));
 
         // Each element becomes its view; android:id, text and visibility are read, children are added in order.
         static View Inflate(Context context, XElement element)
@@ -137,7 +139,7 @@ namespace Android
             var view = (View)Activator.CreateInstance(type, context, null);
             var id = (string)element.Attribute(AndroidXml + "id");
             if (id != null) {
-                view.Id = (int)Resource("Id").GetField(id.Substring("@+id/".Length)).GetValue(null);
+                view.Id = Id("Id", id.Substring("@+id/".Length));
             }
             var visibility = (string)element.Attribute(AndroidXml + "visibility");
             if (visibility != null) {
@@ -145,7 +147,7 @@ namespace Android
             }
             var text = (string)element.Attribute(AndroidXml + "text");
             if (view is TextView textView && text != null) {
-                textView.Text = text.StartsWith("@string/") ? context.GetString((int)Resource("String").GetField(text.Substring(8)).GetValue(null)) : text;
+                textView.Text = text.StartsWith("@string/") ? context.GetString(Id("String", text.Substring("@string/".Length))) : text;
             }
             foreach (var child in element.Elements()) {
                 ((ViewGroup)view).AddView(Inflate(context, child));
