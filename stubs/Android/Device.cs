@@ -122,9 +122,10 @@ namespace Android
         static string Name(string kind, int id) => Resource(kind).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name;
         static int Id(string kind, string name) => (int)Resource(kind).GetField(name).GetValue(null);
         static string File(params string[] path) => Path.Combine(new[] { AppContext.BaseDirectory }.Concat(path).ToArray());
-        internal static XElement Manifest => XElement.Load(File("Properties", "AndroidManifest.xml"));
+        static XElement manifest, strings;
+        internal static XElement Manifest => manifest ??= XElement.Load(File("Properties", "AndroidManifest.xml"));
 
-        internal static string String(int id) => XElement.Load(File("Resources", "values", "Strings.xml")).Elements("string")
+        internal static string String(int id) => (strings ??= XElement.Load(File("Resources", "values", "Strings.xml"))).Elements("string")
             .First(e => (string)e.Attribute("name") == Name("String", id)).Value;
 
         internal static View Inflate(Context context, int layout) =>
