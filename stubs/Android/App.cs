@@ -32,10 +32,12 @@ namespace Android.App
     public class Activity : Context
     {
         internal View Content;
+        internal bool Stopped;
         public Intent Intent { get; set; }
         public ScreenOrientation RequestedOrientation { get; set; }
         protected internal virtual void OnCreate(Bundle savedInstanceState) { }
         protected internal virtual void OnNewIntent(Intent intent) { }
+        protected internal virtual void OnRestart() { }
         protected internal virtual void OnResume() { }
         protected internal virtual void OnStop() { }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => false;

@@ -69,6 +69,25 @@ namespace Android
                 running.Add(activity);
                 activity.OnCreate(null);
             }
+            Resume(activity);
+        }
+
+        // The home key: the app goes to the background, stopped but still running.
+        public static void Home()
+        {
+            Current.Stopped = true;
+            Current.OnStop();
+        }
+
+        // The user comes back to the app: a stopped activity restarts, then resumes.
+        public static void Resume() => Resume(Current);
+
+        static void Resume(Activity activity)
+        {
+            if (activity.Stopped) {
+                activity.Stopped = false;
+                activity.OnRestart();
+            }
             activity.OnResume();
         }
 
@@ -104,8 +123,8 @@ namespace Android
             running.Clear();
         }
 
-        // The running activity's shown views, each with its depth.
-        public static IEnumerable<(View View, int Depth)> Shown() => Current == null ? Enumerable.Empty<(View, int)>() : Walk(Current.Content, 0);
+        // The running activity's shown views, each with its depth; none while it is in the background.
+        public static IEnumerable<(View View, int Depth)> Shown() => Current == null || Current.Stopped ? Enumerable.Empty<(View, int)>() : Walk(Current.Content, 0);
 
         static IEnumerable<(View, int)> Walk(View view, int depth) =>
             view.Visibility != ViewStates.Visible ? Enumerable.Empty<(View, int)>() :

@@ -25,10 +25,12 @@ for (string line; (line = Console.ReadLine()) != null;) {
         ("push", "") => Device.Push,
         ("notification", "") => Device.TapNotification,
         ("view", not "") => () => Device.Start(Device.ViewIntent(arg)),
+        ("home", "") => Device.Home,
+        ("resume", "") => Device.Resume,
         _ => null,
     };
     if (action == null) {
-        Console.WriteLine("actions: link URL, tap TEXT, key menu, key back, press TITLE, network on, network off, push, notification, view URI");
+        Console.WriteLine("actions: link URL, tap TEXT, key menu, key back, press TITLE, network on, network off, push, notification, view URI, home, resume");
         continue;
     }
     try {
