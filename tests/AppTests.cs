@@ -51,6 +51,20 @@ public class AppTests
         Assert.Null(Url);
         Device.Network(true);
         Assert.Equal("Home", Caption);
+        // Sent to the background offline, the app loads the home page on resume when the network
+        // came back while it was stopped, or when it comes back after.
+        foreach (var whileStopped in new[] { true, false }) {
+            Device.Stop();
+            Device.Online = false;
+            Launch();
+            Device.Home();
+            Device.Network(whileStopped);
+            Device.Resume();
+            if (!whileStopped) {
+                Device.Network(true);
+            }
+            Assert.Equal("Home", Caption);
+        }
     }
 
     [Fact]

@@ -29,6 +29,8 @@ namespace IPFS.Android {
 		protected TextView captionTextView;
 		protected WebView webView;
 		protected ServerController scon;
+		// Set while the home page waits for a connection, so OnRestart can subscribe again.
+		private bool waitingForNetwork;
 
 		private int ConvertPixelsToDp(float pixelValue) {
 			// Truncates rather than rounds. For example, 25 px at density 1.5 gives 16 dp.
@@ -110,6 +112,7 @@ namespace IPFS.Android {
 			if (!isConnected) {
 				// Subscribe only while offline. The handler unsubscribes itself and loads the home
 				// page once a connection appears.
+				waitingForNetwork = true;
 				NetworkChangeReceiver.ConnectionStatusChanged += HandleNetworkConnectionStatusChanged;		
 				var builder = new AlertDialog.Builder (this);
 				builder.SetMessage(URLController.NetworkNotAvailable);
@@ -147,6 +150,7 @@ namespace IPFS.Android {
 		void HandleNetworkConnectionStatusChanged (object sender, EventArgs e) {
 			if (IsNetworkConnected) {
 				Log.Debug(TAG, "Network is now connected");
+				waitingForNetwork = false;
 				NetworkChangeReceiver.ConnectionStatusChanged -= HandleNetworkConnectionStatusChanged;		
 				WebViewLoadViaJavaScript (URLController.Instance.getHomeUrl(scon.appVersion));
 			}
@@ -158,6 +162,17 @@ namespace IPFS.Android {
 			// device started online.
 			NetworkChangeReceiver.ConnectionStatusChanged -= HandleNetworkConnectionStatusChanged;		
 			base.OnStop ();
+		}
+
+		protected override void OnRestart ()
+		{
+			base.OnRestart ();
+			// OnStop removed the handler. Add it back, and check now, as the connection may have
+			// come while the app was stopped.
+			if (waitingForNetwork) {
+				NetworkChangeReceiver.ConnectionStatusChanged += HandleNetworkConnectionStatusChanged;
+				HandleNetworkConnectionStatusChanged (this, EventArgs.Empty);
+			}
 		}
 
 		public void WebViewLoadViaJavaScript(string url) {
