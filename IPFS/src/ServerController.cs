@@ -31,11 +31,10 @@ namespace IPFS
 
         /// <summary>
         /// The prefix goes in unchanged, for example "?" or "&amp;". Field values are not
-        /// URL-encoded. The extra "}" argument has no placeholder, so it never appears.
+        /// URL-encoded.
         /// </summary>
         public string getDeviceInfoQueryString(string prefix) {
-            string deviceInfo = String.Format ("{0}deviceToken={1}&deviceType={2}&deviceManufacture={3}&deviceOSVersion={4}&deviceCarrier={5}&appVersion={6}", prefix, deviceToken, deviceType, deviceManufacture, deviceOSVersion, deviceCarrier, appVersion, "}");
-            return deviceInfo;
+            return String.Format ("{0}deviceToken={1}&deviceType={2}&deviceManufacture={3}&deviceOSVersion={4}&deviceCarrier={5}&appVersion={6}", prefix, deviceToken, deviceType, deviceManufacture, deviceOSVersion, deviceCarrier, appVersion);
         }
 
         /// <summary>
@@ -43,9 +42,8 @@ namespace IPFS
         /// strict JSON parser would reject it. Values are inserted unescaped.
         /// </summary>
         public string getDeviceInfoJSON() {
-            string deviceInfo = String.Format ("{0}'deviceToken'='{1}','deviceType'='{2}','deviceManufacture'='{3}','deviceOSVersion'='{4}','deviceCarrier'='{5}','appVersion'='{6}'{7}", 
+            return String.Format ("{0}'deviceToken'='{1}','deviceType'='{2}','deviceManufacture'='{3}','deviceOSVersion'='{4}','deviceCarrier'='{5}','appVersion'='{6}'{7}", 
                                     "{", deviceToken, deviceType, deviceManufacture, deviceOSVersion, deviceCarrier, appVersion, "}");
-            return deviceInfo;
         }
     }
 }

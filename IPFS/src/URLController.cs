@@ -76,8 +76,7 @@ namespace IPFS
         {
             // First throws if no item has this nav; getMenu is called with quoting on, so both
             // constants resolve.
-            var menuItem = getMenu(version, true).First(m => m.nav == nav);    
-            return menuItem.url;        
+            return getMenu(version, true).First(m => m.nav == nav).url;
         }
 
         public string getAccountListUrl(string version)
