@@ -34,14 +34,12 @@ namespace IPFS.Android {
 
 		private int ConvertPixelsToDp(float pixelValue) {
 			// Truncates rather than rounds. For example, 25 px at density 1.5 gives 16 dp.
-			var dp = (int)((pixelValue) / this.Resources.DisplayMetrics.Density);
-			return dp;
+			return (int)(pixelValue / this.Resources.DisplayMetrics.Density);
 		}	
 		private int ConvertDpToPixels(int dpValue) {
 			// Adding 0.5 before the cast rounds to the nearest pixel. For example, 8 dp at density
 			// 1.33 gives 10.64 + 0.5, which becomes 11 rather than 10.
-			var px = (int)(dpValue * this.Resources.DisplayMetrics.Density + 0.5);
-			return px;
+			return (int)(dpValue * this.Resources.DisplayMetrics.Density + 0.5);
 		}
 
 		protected override void OnNewIntent (Intent intent)
@@ -70,9 +68,8 @@ namespace IPFS.Android {
 		}
 
 		public static bool isTablet(Context context) {
-			// Size bits 3 and 4 are Android's "large" and "xlarge" screen classes.
-			bool xlarge = ((int)context.Resources.Configuration.ScreenLayout & (int)global::Android.Content.Res.ScreenLayout.SizeMask) == 4;
-			bool large = ((int)context.Resources.Configuration.ScreenLayout & (int)global::Android.Content.Res.ScreenLayout.SizeMask) == 3;
+			bool xlarge = (context.Resources.Configuration.ScreenLayout & global::Android.Content.Res.ScreenLayout.SizeMask) == global::Android.Content.Res.ScreenLayout.SizeXlarge;
+			bool large = (context.Resources.Configuration.ScreenLayout & global::Android.Content.Res.ScreenLayout.SizeMask) == global::Android.Content.Res.ScreenLayout.SizeLarge;
 			return (xlarge || large);
 		}
 
@@ -179,8 +176,7 @@ namespace IPFS.Android {
 			Log.Debug (TAG, String.Format("WebViewLoadViaJavaScript({0})", url));
 			// The url is placed inside a double-quoted JavaScript string as is, so it must not
 			// contain a double quote.
-			var html = string.Format ("javascript:document.location=\"{0}\"", url);
-			webView.LoadUrl (html);
+			webView.LoadUrl (string.Format ("javascript:document.location=\"{0}\"", url));
 		}
 
 		// Receives page-level callbacks through IWebView and routes every navigation through
@@ -312,13 +308,13 @@ namespace IPFS.Android {
 		}
 
 		public void FillFlyoutMenu(bool showQuoting=true) {
-			var LinearLayout = FindViewById<LinearLayout>(Resource.Id.FlyOutMenu);
+			var flyOutMenu = FindViewById<LinearLayout>(Resource.Id.FlyOutMenu);
 			// The first two children come from the layout and are kept. The rest are rebuilt so a
 			// repeated login does not duplicate entries.
-			LinearLayout.RemoveViews (2, LinearLayout.ChildCount - 2);
+			flyOutMenu.RemoveViews (2, flyOutMenu.ChildCount - 2);
 			URLController.MenuItem[] menuItems = URLController.Instance.getMenu (scon.appVersion, showQuoting);
 			foreach (var item in menuItems) {
-				var layout = new LinearLayout(LinearLayout.Context) {
+				var layout = new LinearLayout(flyOutMenu.Context) {
 					Orientation = global::Android.Widget.Orientation.Horizontal,
 					LayoutParameters = new ViewGroup.MarginLayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
 				};
@@ -327,7 +323,7 @@ namespace IPFS.Android {
 				layout.SetMinimumHeight (25);
 				layout.SetPadding (ConvertDpToPixels(8), ConvertDpToPixels(12), ConvertDpToPixels(8), ConvertDpToPixels(12));
 
-				var itemLabel = new TextView(LinearLayout.Context) {
+				var itemLabel = new TextView(flyOutMenu.Context) {
 					Text = item.title,
 					LayoutParameters = new ViewGroup.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent),
 					Gravity = global::Android.Views.GravityFlags.Left
@@ -340,24 +336,24 @@ namespace IPFS.Android {
 				itemLabel.Click += (object sender, EventArgs e) => {
 					RunOnUiThread(() => {
 						menu.AnimatedOpened = !menu.AnimatedOpened;
-						var url = ((sender as TextView).GetTag(Resource.String.menu_url)).ToString();
+						var url = (sender as TextView).GetTag(Resource.String.menu_url).ToString();
 						WebViewLoadViaJavaScript(url);
 					});
 				};
 				layout.AddView (itemLabel);
-				LinearLayout.AddView (layout);
+				flyOutMenu.AddView (layout);
 
-				layout = new LinearLayout (LinearLayout.Context) {
+				layout = new LinearLayout (flyOutMenu.Context) {
 					Orientation = global::Android.Widget.Orientation.Horizontal,
 					LayoutParameters = new ViewGroup.MarginLayoutParams (ViewGroup.LayoutParams.MatchParent, ConvertDpToPixels(2))
 				};
 				layout.SetPadding (ConvertDpToPixels(8), 0, ConvertDpToPixels(18), 0);
-				var separator = new View(LinearLayout.Context) { 
+				var separator = new View(flyOutMenu.Context) { 
 					LayoutParameters = new ViewGroup.MarginLayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent) };
 				// Alpha 171 of 255 makes the separator partly transparent.
 				separator.SetBackgroundColor (new Color (228, 228, 228, 171));
 				layout.AddView (separator);
-				LinearLayout.AddView (layout);
+				flyOutMenu.AddView (layout);
 			}
 		}
 
